@@ -179,7 +179,7 @@ public class Player
             for (int n = 2; screen.ContainsKey(key + " shown"); n++) key = g.name + "#" + n;
             screen[key + " shown"] = g.activeInHierarchy.ToString();
             Text text = g.GetComponent<Text>();
-            if (text != null) screen[key + " text"] = text.text;
+            if (text != null) screen[key + " text"] = text.text.Replace("\n", " / ");
             Button button = g.GetComponent<Button>();
             if (button != null) screen[key + " button"] = button.interactable ? "enabled" : "disabled";
         }
@@ -198,9 +198,10 @@ public class Player
                 shown.TryGetValue(kv.Key, out string before);
                 if (before == kv.Value) continue;
                 string name = kv.Key.Substring(0, kv.Key.LastIndexOf(' '));
-                if (kv.Key.EndsWith(" text")) output.WriteLine("text " + name + ": " + kv.Value);
-                else if (kv.Key.EndsWith(" button")) output.WriteLine("button " + name + " " + kv.Value);
-                else if (before != null || kv.Value == "True") output.WriteLine((kv.Value == "True" ? "shown " : "hidden ") + name);
+                if (kv.Key.EndsWith(" text")) { if (before != null || (kv.Value != "" && !name.Contains("["))) output.WriteLine("text " + name + ": " + kv.Value); }
+                else if (kv.Key.EndsWith(" button")) { if (before != null) output.WriteLine("button " + name + " " + kv.Value); }
+                else if (before != null) output.WriteLine((kv.Value == "True" ? "shown " : "hidden ") + name);
+                else if (kv.Value == "True" && name.EndsWith("(Clone)")) output.WriteLine("appeared " + name);
             }
             foreach (string gone in shown.Keys.Where(k => k.EndsWith(" shown") && !now.ContainsKey(k) && shown[k] == "True"))
                 output.WriteLine("gone " + gone.Substring(0, gone.Length - 6));

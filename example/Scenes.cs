@@ -30,7 +30,7 @@ public static class Scenes
     {
         Engine.Scenes["TitleScene"] = Title;
         Engine.Scenes["LoadingScene"] = Loading;
-        Engine.Scenes["GameScene"] = Main;
+        Engine.Scenes["GameScene"] = GameScene;
         Engine.Scenes["Paradise"] = ParadiseScene;
         Engine.Scenes["MiniGameScene"] = MiniGameScene;
     }
@@ -83,7 +83,7 @@ public static class Scenes
         foreach (GameObject d in paradise.dia) d.SetActive(false);
     }
 
-    static void Main()
+    static void GameScene()
     {
         MainCamera();
         new GameObject("coinCanvas");
@@ -152,9 +152,9 @@ public static class Scenes
             if (template == null)
             {
                 template = eat;
-                GameObject popup = Engine.MakeAsset(new GameObject("coinPlus"));
+                GameObject popup = new GameObject("coinPlus");
                 Child(popup, "Text").AddComponent<Text>();
-                eat.coinPlus = popup;
+                eat.coinPlus = Engine.MakeAsset(popup);
                 eat.coinImage = Engine.MakeAsset(new GameObject("coinImage"));
             }
             eat.coinPlus = template.coinPlus;
@@ -176,7 +176,7 @@ public static class Scenes
     }
 
     /// <summary>A scene object of its own holding one game component.</summary>
-    static T Scene<T>(string name) where T : MonoBehaviour
+    static T Scene<T>(string name) where T : MonoBehaviour, new()
     {
         return new GameObject(name).AddComponent<T>();
     }
@@ -251,7 +251,8 @@ public static class Scenes
 
     static object Make(Type type, string name)
     {
-        if (type == typeof(GameObject)) return Placeholder(name);
+        // A UI object: its GameObject carries an Image, which some scripts fetch.
+        if (type == typeof(GameObject)) return Placeholder(name).AddComponent<Image>().gameObject;
         if (type.IsAbstract) return null;
         if (typeof(Component).IsAssignableFrom(type))
         {

@@ -44,6 +44,7 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip oneShot) { if (!mute) lastOneShot = oneShot; }
     }

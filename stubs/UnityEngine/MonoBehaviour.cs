@@ -35,14 +35,14 @@ namespace UnityEngine
             coroutines = new List<Coroutine>();
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Start(routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return Start((IEnumerator)m.Invoke(this, null), methodName);
+            return Begin((IEnumerator)m.Invoke(this, null), methodName);
         }
 
-        Coroutine Start(IEnumerator routine, string methodName)
+        Coroutine Begin(IEnumerator routine, string methodName)
         {
             if (!gameObject.activeInHierarchy)
             {

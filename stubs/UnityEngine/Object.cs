@@ -36,6 +36,7 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name; }
@@ -60,6 +61,8 @@ namespace UnityEngine
             if (obj is null) return;
             Engine.ScheduleDestroy(obj is Component c && !(obj is Behaviour) ? c.gameObject : obj, t);
         }
+
+        public static void DestroyImmediate(Object obj) { Engine.Kill(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
