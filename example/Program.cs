@@ -39,11 +39,11 @@ public class Player
 
     public Player(TextWriter output) { this.output = output; }
 
-    public void Start()
+    public void Start(string scene = "TitleScene")
     {
         Engine.Reset();
         Scenes.Register();
-        Engine.LoadScene("TitleScene");
+        Engine.LoadScene(scene);
         Report(false);
     }
 
