@@ -259,14 +259,13 @@ public class DoveMove : MonoBehaviour
         {
             int random = Random.Range(1, 101);
 
-            // Bonus chance: ability 28 with beaverHamster adds hamsterPercent + 5; without
-            // beaverHamster it adds hamsterPercent; ability 28 alone with beaverHamster adds
-            // nothing.
+            // Bonus chance: ability 28 with beaverHamster adds hamsterPercent + 5; in every other
+            // case it adds hamsterPercent.
             if (PF.isAbility[28] && PF.beaverHamster)
             {
                 seedPrecent = seedPrecent + (int)PF.hamsterPercent + 5;
             }
-            else if (!PF.beaverHamster)
+            else
             {
                 seedPrecent = seedPrecent + (int)PF.hamsterPercent;
             }

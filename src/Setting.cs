@@ -99,9 +99,7 @@ public class Setting : MonoBehaviour
         }
         else if (cp_inputText.text == "가나다라")
         {
-            // The one-use key passed here differs from the code typed, so this code's used flag is
-            // stored under that other string.
-            CouponReward("가다나라", 30);
+            CouponReward("가나다라", 30);
         }
 
         else if (cp_inputText.text == "500000")
