@@ -7,9 +7,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     /// <summary>
     /// A float whose bit pattern is stored XOR-ed with a random key of its own, so the plain number
     /// never sits in memory. Converts implicitly to and from float; default(ObscuredFloat) reads as 0.
+    /// Formattable, since the game passes it to string.Format with "{0:00}".
     /// </summary>
     [Serializable]
-    public struct ObscuredFloat
+    public struct ObscuredFloat : IFormattable
     {
         private int cryptoKey;
         private int hiddenBits;
@@ -63,6 +64,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public string ToString(string format)
         {
             return Value.ToString(format);
+        }
+
+        public string ToString(string format, IFormatProvider formatProvider)
+        {
+            return Value.ToString(format, formatProvider);
         }
     }
 }
