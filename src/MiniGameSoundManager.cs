@@ -2,8 +2,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 /// <summary>
-/// One-shot effects of the Paradise scene, on the main camera. Same clips and mute rule as
-/// SoundManager, but it reads ISSFX itself, so it needs no PlayerPrefs object in the scene.
+/// One-shot effects of the Paradise scene, played on the AudioSource of the main camera it sits
+/// on. Same mute rule as SoundManager (saved ISSFX), but it needs no PlayerPrefs object.
 /// </summary>
 public class MiniGameSoundManager : MonoBehaviour
 {
@@ -11,10 +11,11 @@ public class MiniGameSoundManager : MonoBehaviour
     public AudioClip buyBtn;
     public AudioClip dia;
     public AudioClip smoke;
-    public AudioSource SFXAS;
+    AudioSource SFXAS;
 
     void Awake()
     {
+        SFXAS = GetComponent<AudioSource>();
         // 효과음 OFF 저장값이면 음소거
         SFXAS.mute = !ObscuredPrefs.GetBool("ISSFX", true);
     }
