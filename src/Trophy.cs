@@ -42,6 +42,7 @@ public class Trophy : MonoBehaviour
 
     void Start()
     {
+        dia.SetActive(false);
         for (int i = 0; i < troBtnActive.Length; i++)
         {
             troBtnActive[i].SetActive(ObscuredPrefs.GetBool("TROBTN" + i, false));
