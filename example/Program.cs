@@ -174,7 +174,7 @@ public class Player
         Dictionary<string, string> screen = new Dictionary<string, string>();
         foreach (GameObject g in Engine.SceneObjects)
         {
-            if (g.transform.root.gameObject.name.EndsWith("(Clone)") && g.GetComponent<Collider2D>() == null) continue;
+            if (g.GetComponent<Collider2D>() == null && Clone(g)) continue;
             string key = g.name;
             for (int n = 2; screen.ContainsKey(key + " shown"); n++) key = g.name + "#" + n;
             screen[key + " shown"] = g.activeInHierarchy.ToString();
@@ -184,6 +184,13 @@ public class Player
             if (button != null) screen[key + " button"] = button.interactable ? "enabled" : "disabled";
         }
         return screen;
+    }
+
+    static bool Clone(GameObject g)
+    {
+        for (Transform t = g.transform; t != null; t = t.parent)
+            if (t.gameObject.name.EndsWith("(Clone)")) return true;
+        return false;
     }
 
     public void Report(bool diff)
@@ -201,7 +208,7 @@ public class Player
                 if (kv.Key.EndsWith(" text")) { if (before != null || (kv.Value != "" && !name.Contains("["))) output.WriteLine("text " + name + ": " + kv.Value); }
                 else if (kv.Key.EndsWith(" button")) { if (before != null) output.WriteLine("button " + name + " " + kv.Value); }
                 else if (before != null) output.WriteLine((kv.Value == "True" ? "shown " : "hidden ") + name);
-                else if (kv.Value == "True" && name.EndsWith("(Clone)")) output.WriteLine("appeared " + name);
+                else if (kv.Value == "True" && name.Contains("(Clone)")) output.WriteLine("appeared " + name);
             }
             foreach (string gone in shown.Keys.Where(k => k.EndsWith(" shown") && !now.ContainsKey(k) && shown[k] == "True"))
                 output.WriteLine("gone " + gone.Substring(0, gone.Length - 6));

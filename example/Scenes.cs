@@ -17,7 +17,7 @@ public static class Scenes
     static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
     {
         { "Food.foodPrefab", 47 }, { "Item.foodArr", 47 }, { "Egg.eggImageArr", 4 }, { "Egg.startPos", 2 },
-        { "Egg.finishPos", 2 }, { "Egg.popupImage", 2 }, { "Trophy.troBtnActive", 8 }, { "Factory.treasureBtn", 9 },
+        { "Egg.finishPos", 2 }, { "Egg.popupImage", 2 }, { "Trophy.troBtnActive", 8 }, { "Trophy.troText", 8 }, { "Trophy.diaStartPos", 15 }, { "Factory.treasureBtn", 9 },
         { "SoundManager.BG", 5 }, { "BGMItem.buyBtn", 5 }, { "BGMItem.selectBtn", 5 }, { "BGMItem.selectText", 5 },
         { "BackGround.bgSpArr_0", 5 }, { "BackGround.bgSpArr_1", 5 }, { "BackGround.backImage", 2 },
         { "Paradise.resultSp", 10 }, { "Paradise.dia", 5 }, { "Paradise.readyText", 2 }, { "Paradise.bar", 2 },
@@ -99,6 +99,10 @@ public static class Scenes
         Animator eggAnimator = egg.gameObject.AddComponent<Animator>();
         eggAnimator.enableEvent = "AniStart";
         eggAnimator.enableEventDelay = 0.5f;
+        // The egg's reward label: two Texts, outline and fill.
+        egg.eggTextPrefab = Placeholder("Egg.eggTextPrefab");
+        Child(egg.eggTextPrefab, "Egg.eggText[0]").AddComponent<Text>();
+        Child(egg.eggTextPrefab, "Egg.eggText[1]").AddComponent<Text>();
         Scene<SoundManager>("SoundManager").gameObject.AddComponent<AudioSource>();
         Item item = Scene<Item>("Item");
         item.mimicActive = Placeholder("Item.mimicActive");
