@@ -177,6 +177,10 @@ public static class Scenes
         WireAll(Engine.SceneObjects.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToArray());
         egg.popup.SetActive(false);
         foreach (GameObject g in egg.startPos) g.SetActive(false);
+        // The tutorial panel starts hidden: Prefs shows it for the tutorial's steps, later for tips.
+        prefs.tutoActive.SetActive(false);
+        // Treasures not yet found are hidden; Factory shows the ones saved.
+        foreach (GameObject g in Find<Factory>().treasureBtn) g.SetActive(false);
     }
 
     /// <summary>A scene object of its own holding one game component.</summary>
