@@ -51,6 +51,7 @@ public class Player
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
+        int events = Engine.Events.Count;
         try
         {
             switch (words[0])
@@ -87,6 +88,8 @@ public class Player
             output.WriteLine("bad input: " + line.Trim() + " (" + e.Message + ")");
             return;
         }
+        // A scene loaded by the command runs its Start before its first frame shows.
+        if (Engine.Events.Skip(events).Any(e => e.StartsWith("scene: "))) Engine.Step();
         Report(true);
     }
 
