@@ -99,6 +99,10 @@ public static class Scenes
         Animator eggAnimator = egg.gameObject.AddComponent<Animator>();
         eggAnimator.enableEvent = "AniStart";
         eggAnimator.enableEventDelay = 0.5f;
+        // The egg's reward label: two Texts (the number and its outline).
+        egg.eggTextPrefab = new GameObject("Egg.eggTextPrefab");
+        Child(egg.eggTextPrefab, "Text").AddComponent<Text>();
+        Child(egg.eggTextPrefab, "Outline").AddComponent<Text>();
         Scene<SoundManager>("SoundManager").gameObject.AddComponent<AudioSource>();
         Item item = Scene<Item>("Item");
         item.mimicActive = Placeholder("Item.mimicActive");
