@@ -177,6 +177,9 @@ public static class Scenes
         WireAll(Engine.SceneObjects.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToArray());
         egg.popup.SetActive(false);
         foreach (GameObject g in egg.startPos) g.SetActive(false);
+        // The sold-out covers of the no-ads and mutant-dove buttons, and Review's flying diamond, show only when used.
+        Purchaser shop = Find<Purchaser>();
+        foreach (GameObject g in new[] { shop.noAdsBtnFalse, shop.mutantdoveBtnFalse, Find<Review>().dia }) g.SetActive(false);
     }
 
     /// <summary>A scene object of its own holding one game component.</summary>
