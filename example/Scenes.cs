@@ -181,6 +181,9 @@ public static class Scenes
         prefs.tutoActive.SetActive(false);
         // Treasures not yet found are hidden; Factory shows the ones saved.
         foreach (GameObject g in Find<Factory>().treasureBtn) g.SetActive(false);
+        // The sold-out covers of the no-ads and mutant-dove buttons, and Review's flying diamond, show only when used.
+        Purchaser shop = Find<Purchaser>();
+        foreach (GameObject g in new[] { shop.noAdsBtnFalse, shop.mutantdoveBtnFalse, Find<Review>().dia }) g.SetActive(false);
     }
 
     /// <summary>A scene object of its own holding one game component.</summary>
