@@ -117,6 +117,9 @@ public static class Scenes
         {
             new GameObject(t.Name).AddComponent(t);
         }
+        // The auto-feed gauge runs FoodAuto; the shop shows it once auto food is bought.
+        item.foodAutoActive = Find<FoodAuto>().gameObject;
+        item.foodAutoActive.SetActive(false);
 
         prefs.eggPrefab = egg.gameObject;
         prefs.eggTr = egg.transform;
