@@ -235,7 +235,11 @@ public class EngineJobTests
     [Fact]
     public void AutoFeedingThrowsFoodEachRoundWhileSwitchedOn()
     {
-        using Game game = new Game(seed: () => ObscuredPrefs.SetBool("eventdiafree100", false));
+        using Game game = new Game(seed: () =>
+        {
+            ObscuredPrefs.SetBool("eventdiafree100", false);
+            ObscuredPrefs.SetInt("foodAutoPRICE", 1);   // bought once: a throw every 30 s
+        });
         Prefs prefs = game.Get<Prefs>();
         FoodAuto auto = game.Get<FoodAuto>();
         game.Run("wait 15");
