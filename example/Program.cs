@@ -199,6 +199,8 @@ public class Player
     public void Report(bool diff)
     {
         Dictionary<string, string> now = Screen();
+        // After a scene load the old scene's objects are gone as a whole: not listed one by one.
+        bool loaded = Engine.Events.Exists(e => e.StartsWith("scene: "));
         foreach (string e in Engine.Events) output.WriteLine(e);
         Engine.Events.Clear();
         if (diff)
@@ -213,7 +215,7 @@ public class Player
                 else if (before != null) output.WriteLine((kv.Value == "True" ? "shown " : "hidden ") + name);
                 else if (kv.Value == "True" && name.Contains("(Clone)")) output.WriteLine("appeared " + name);
             }
-            foreach (string gone in shown.Keys.Where(k => k.EndsWith(" shown") && !now.ContainsKey(k) && shown[k] == "True"))
+            foreach (string gone in shown.Keys.Where(k => !loaded && k.EndsWith(" shown") && !now.ContainsKey(k) && shown[k] == "True"))
                 output.WriteLine("gone " + gone.Substring(0, gone.Length - 6));
         }
         shown = now;
