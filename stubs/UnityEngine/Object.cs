@@ -51,10 +51,6 @@ namespace UnityEngine
             if (original is Component oc) return clone.GetComponent(oc.GetType());
             return clone;
         }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
 
         public static void Destroy(Object obj, float t = 0f)
         {
@@ -131,8 +127,6 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-
-        public void SendMessage(string method) { Engine.Send(this, method); }
 
         // Active scene objects only: prefabs (assets) and hidden objects are not found.
         public static GameObject Find(string name)

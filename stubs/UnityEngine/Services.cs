@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
         /// <summary>The host's finger for the next frame: pressed this frame, held, or lifted.</summary>
