@@ -187,6 +187,11 @@ public static class Scenes
         // The sold-out covers of the no-ads and mutant-dove buttons, and Review's flying diamond, show only when used.
         Purchaser shop = Find<Purchaser>();
         foreach (GameObject g in new[] { shop.noAdsBtnFalse, shop.mutantdoveBtnFalse, Find<Review>().dia }) g.SetActive(false);
+        // The item shop's helpers and the effects they play show only once bought or played.
+        GageBar gage = Find<GageBar>();
+        foreach (GameObject g in new[] { item.rabbit, item.rabbitAttack, item.hamsterIdle, item.hamsterJump, item.beaverActive,
+            item.lightActive, item.beaverTimeText, item.moveOnOffBtn, item.plusOnOffBtn, item.dia.gameObject,
+            gage.mimicPos, gage.beaverPos, gage.cupidPos, gage.cupidOnOff }) g.SetActive(false);
     }
 
     /// <summary>A scene object of its own holding one game component.</summary>
