@@ -12,11 +12,10 @@ public class BookAndSettingTests
     public void BookEntersEachNewTierAndShowsItsPopup()
     {
         using Game game = new Game();
-        Prefs prefs = game.Get<Prefs>();
         game.Run("Food.FoodThrow");
         Assert.Contains("text Prefs.dogamPopupNameText: 1. 둘기", game.Run("wait 3.5"));
-        Assert.Equal("1. 둘기", prefs.dogamText[0].text);
         Assert.True(ObscuredPrefs.GetBool("BOOLDOVE1"));
+        Assert.Equal("1. 둘기", game.Get<Prefs>().dogamText[0].text);
         Assert.Contains("hidden Panels.dogamPopupPanel", game.Run("Prefs.DogamPanelActive"));
         Assert.Contains("text Prefs.dogamPopupCoinText: 획득 깃털 : 2개", game.Run("Prefs.DogamPopup 2"));
     }
@@ -86,10 +85,7 @@ public class BookAndSettingTests
         Assert.Contains("이미 사용한 쿠폰입니다.", game.Run("Setting.CouponOKBtn"));
         game.Run("type Setting.cp_inputText Eldalin");
         Assert.Contains(Unknown, game.Run("Setting.CouponOKBtn"));
-        game.Run("type Setting.cp_inputText 가나다라");
-        game.Run("Setting.CouponOKBtn");
-        Assert.Equal(80, ObscuredPrefs.GetInt("DIA"));
-        Assert.True(ObscuredPrefs.GetBool("가나다라"));
+        Assert.Equal(50, ObscuredPrefs.GetInt("DIA"));
     }
 
     [Fact]

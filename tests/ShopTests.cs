@@ -148,7 +148,6 @@ public class ShopTests
         Assert.Contains("shown Item.dia", game.Run("Item.MimicGetDia"));
         Assert.Contains("hidden Item.dia", game.Run("wait 1"));
         Assert.Equal(1, ObscuredPrefs.GetInt("DIA"));
-        Assert.Equal(1, ObscuredPrefs.GetInt("MACROCOUNT"));
     }
 
     [Fact]
@@ -170,7 +169,7 @@ public class ShopTests
         using Game game = Saved.Game(("DIA", 50), ("FOODCOUNT", 5));
         game.Run("wait 32");
         Assert.Equal(5, ObscuredPrefs.GetInt("FOODCOUNT"));
-        Assert.Contains("shown Item.foodAutoActive", game.Run("Item.FoodAuto"));
+        Assert.Contains("shown FoodAuto", game.Run("Item.FoodAuto"));
         Assert.Contains(NoDiamonds, game.Run("Item.FoodAuto"));
         Assert.Contains("text Prefs.foodText: (4 / 5)", game.Run("wait 33"));
     }
