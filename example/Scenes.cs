@@ -139,9 +139,6 @@ public static class Scenes
         Share(panels, "minigamePanel", Find<MiniGame>(), "miniGamePanel");
         Share(panels, "factoryPanel", Find<Factory>(), "treasurePanel");
         Share(panels, "cloudPanel", Find<CloudManager>(), "popupPanel");
-        Share(prefs, "dogamImage", book, "dogamImage");
-        Share(prefs, "dogamText", book, "dogamText");
-        Share(prefs, "dogamBackImage", book, "dogamBackImage");
         prefs.warning = Placeholder("Prefs.warning").AddComponent<CanvasGroup>();
 
         prefs.dovePrefab = new GameObject[Doves];
