@@ -187,7 +187,7 @@ public static class Scenes
         // The item shop's helpers and the effects they play show only once bought or played.
         GageBar gage = Find<GageBar>();
         foreach (GameObject g in new[] { item.rabbit, item.rabbitAttack, item.hamsterIdle, item.hamsterJump, item.beaverActive,
-            item.lightActive, item.beaverTimeText, item.moveOnOffBtn, item.plusOnOffBtn, item.dia.gameObject,
+            item.mimicActive, item.lightActive, item.beaverTimeText, item.moveOnOffBtn, item.plusOnOffBtn, item.dia.gameObject,
             gage.mimicPos, gage.beaverPos, gage.cupidPos, gage.cupidOnOff }) g.SetActive(false);
     }
 

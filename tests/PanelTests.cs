@@ -33,6 +33,7 @@ public class PanelTests
         using Game game = new Game(seed: () =>
         {
             ObscuredPrefs.SetInt("MACROCOUNT", 35);
+            ObscuredPrefs.SetInt("mimicPRICE", 1);   // the diamond chest is bought
             ObscuredPrefs.SetInt("DOVE1", 1);
             ObscuredPrefs.SetVector2("DOVE1POS0", new Vector2(1, 1));
         });
