@@ -141,8 +141,12 @@ public static class Scenes
         Share(panels, "cloudPanel", Find<CloudManager>(), "popupPanel");
         prefs.warning = Placeholder("Prefs.warning").AddComponent<CanvasGroup>();
 
+        // The feather popup (with its Text) and coin image that every dove clones for itself.
+        GameObject coinPlus = new GameObject("coinPlus");
+        Child(coinPlus, "Text").AddComponent<Text>();
+        Engine.MakeAsset(coinPlus);
+        GameObject coinImage = Engine.MakeAsset(new GameObject("coinImage"));
         prefs.dovePrefab = new GameObject[Doves];
-        DoveEat template = null;
         for (int i = 0; i < Doves; i++)
         {
             GameObject dove = new GameObject("Dove" + (i + 1)) { tag = "DOVE" + (i + 1) };
@@ -153,16 +157,8 @@ public static class Scenes
             eat.dove_1 = Child(dove, "dove_1");
             eat.dove_0.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "dove" + (i + 1) + "_0" };
             eat.dove_1.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "dove" + (i + 1) + "_1" };
-            if (template == null)
-            {
-                template = eat;
-                GameObject popup = new GameObject("coinPlus");
-                Child(popup, "Text").AddComponent<Text>();
-                eat.coinPlus = Engine.MakeAsset(popup);
-                eat.coinImage = Engine.MakeAsset(new GameObject("coinImage"));
-            }
-            eat.coinPlus = template.coinPlus;
-            eat.coinImage = template.coinImage;
+            eat.coinPlus = coinPlus;
+            eat.coinImage = coinImage;
             prefs.dovePrefab[i] = Engine.MakeAsset(dove);
         }
         Food food = Find<Food>();
