@@ -69,7 +69,10 @@ public class Player
                 case "pause": Engine.Pause(true); Engine.Step(); break;
                 case "resume": Engine.Pause(false); Engine.Step(); break;
                 case "list": List(); return;
-                case "get": output.WriteLine(Show(Member(words[1], out object owner, out MemberInfo m) == null ? null : Value(owner, m))); return;
+                case "get":
+                    Member(words[1], out object owner, out MemberInfo m);
+                    output.WriteLine(Show(Value(owner, m)));
+                    return;
                 case "type":
                     Member(words[1], out object o, out MemberInfo field);
                     ((Text)Value(o, field)).text = line.Trim().Substring(line.Trim().IndexOf(words[1]) + words[1].Length).Trim();
@@ -137,7 +140,7 @@ public class Player
         return c;
     }
 
-    static object Member(string path, out object owner, out MemberInfo member)
+    static void Member(string path, out object owner, out MemberInfo member)
     {
         string[] parts = path.Split('.');
         if (parts.Length != 2) throw new UnknownException("unknown member: " + path);
@@ -145,7 +148,6 @@ public class Player
         member = owner.GetType().GetMember(parts[1], BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
             .FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
         if (member == null) throw new UnknownException("unknown member: " + path);
-        return member;
     }
 
     static object Value(object owner, MemberInfo m)

@@ -16,7 +16,7 @@ public static class Scenes
     /// <summary>Array lengths where the code gives them a meaning; others get DefaultLength.</summary>
     static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
     {
-        { "Food.foodPrefab", 47 }, { "Item.foodArr", 47 }, { "Egg.eggImageArr", 4 }, { "Egg.startPos", 2 },
+        { "Item.foodArr", 47 }, { "Egg.eggImageArr", 4 }, { "Egg.startPos", 2 },
         { "Egg.finishPos", 2 }, { "Egg.popupImage", 2 }, { "Trophy.troBtnActive", 8 }, { "Trophy.troText", 8 }, { "Trophy.diaStartPos", 15 }, { "Factory.treasureBtn", 9 },
         { "SoundManager.BG", 5 }, { "BGMItem.buyBtn", 5 }, { "BGMItem.selectBtn", 5 }, { "BGMItem.selectText", 5 },
         { "BackGround.bgSpArr_0", 5 }, { "BackGround.bgSpArr_1", 5 }, { "BackGround.backImage", 2 },

@@ -36,16 +36,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return value.Value;
         }
 
-        public override bool Equals(object obj)
-        {
-            return obj is ObscuredBool other && other.Value == Value;
-        }
-
-        public override int GetHashCode()
-        {
-            return Value.GetHashCode();
-        }
-
         public override string ToString()
         {
             return Value.ToString();

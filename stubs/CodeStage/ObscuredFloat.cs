@@ -36,26 +36,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return value.Value;
         }
 
-        public static ObscuredFloat operator ++(ObscuredFloat input)
-        {
-            return new ObscuredFloat(input.Value + 1f);
-        }
-
-        public static ObscuredFloat operator --(ObscuredFloat input)
-        {
-            return new ObscuredFloat(input.Value - 1f);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is ObscuredFloat other && other.Value.Equals(Value);
-        }
-
-        public override int GetHashCode()
-        {
-            return Value.GetHashCode();
-        }
-
         public override string ToString()
         {
             return Value.ToString();

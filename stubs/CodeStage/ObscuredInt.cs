@@ -45,16 +45,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return new ObscuredInt(input.Value - 1);
         }
 
-        public override bool Equals(object obj)
-        {
-            return obj is ObscuredInt other && other.Value == Value;
-        }
-
-        public override int GetHashCode()
-        {
-            return Value.GetHashCode();
-        }
-
         public override string ToString()
         {
             return Value.ToString();

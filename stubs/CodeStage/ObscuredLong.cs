@@ -35,34 +35,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return value.Value;
         }
 
-        public static ObscuredLong operator ++(ObscuredLong input)
-        {
-            return new ObscuredLong(input.Value + 1);
-        }
-
-        public static ObscuredLong operator --(ObscuredLong input)
-        {
-            return new ObscuredLong(input.Value - 1);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is ObscuredLong other && other.Value == Value;
-        }
-
-        public override int GetHashCode()
-        {
-            return Value.GetHashCode();
-        }
-
         public override string ToString()
         {
             return Value.ToString();
-        }
-
-        public string ToString(string format)
-        {
-            return Value.ToString(format);
         }
     }
 }

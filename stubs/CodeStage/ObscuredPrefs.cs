@@ -80,20 +80,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             Put(key, 'v', FloatText(value.x) + ";" + FloatText(value.y));
         }
 
+        // The game reads colours (Setting) but never saves one, so a read gives its default.
         public static Color GetColor(string key, Color defaultValue)
         {
-            string text = Find(key, 'c');
-            if (text == null)
-            {
-                return defaultValue;
-            }
-            string[] parts = text.Split(';');
-            return new Color(ParseFloat(parts[0]), ParseFloat(parts[1]), ParseFloat(parts[2]), ParseFloat(parts[3]));
-        }
-
-        public static void SetColor(string key, Color value)
-        {
-            Put(key, 'c', FloatText(value.r) + ";" + FloatText(value.g) + ";" + FloatText(value.b) + ";" + FloatText(value.a));
+            return defaultValue;
         }
 
         /// <summary>

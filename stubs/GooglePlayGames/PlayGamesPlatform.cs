@@ -18,11 +18,6 @@ namespace GooglePlayGames.BasicApi
             this.savedGamesEnabled = savedGamesEnabled;
         }
 
-        internal static PlayGamesClientConfiguration Default
-        {
-            get { return new PlayGamesClientConfiguration(false); }
-        }
-
         public class Builder
         {
             private bool savedGamesEnabled;
@@ -64,18 +59,10 @@ namespace GooglePlayGames
         // Kept only as a setting: this stand-in writes no debug lines of its own.
         public static bool DebugLogEnabled { get; set; }
 
-        // The one platform; made with the default configuration (no saved games) if
-        // InitializeInstance was not called first.
+        // The one platform, made by InitializeInstance.
         public static PlayGamesPlatform Instance
         {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new PlayGamesPlatform(PlayGamesClientConfiguration.Default);
-                }
-                return instance;
-            }
+            get { return instance; }
         }
 
         // Makes the platform with this configuration, or gives the existing one this configuration.

@@ -39,14 +39,11 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool isPlaying;
-        /// <summary>The last clip played once, for the host to show.</summary>
-        public AudioClip lastOneShot;
 
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
         public void UnPause() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip oneShot) { if (!mute) lastOneShot = oneShot; }
+        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     public class GUISkin : Object { }

@@ -56,8 +56,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) { coroutines.ForEach(c => { if (c.routine == routine) c.done = true; }); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(string methodName) { coroutines.ForEach(c => { if (c.methodName == methodName) c.done = true; }); }
         public void StopAllCoroutines() { coroutines.ForEach(c => c.done = true); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }

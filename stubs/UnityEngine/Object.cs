@@ -43,27 +43,25 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original is Component c ? c.gameObject : (GameObject)original;
+            GameObject source = (GameObject)original;
             GameObject clone = Cloner.Clone(source);
             clone.name = source.name + "(Clone)";
             clone.transform.position = position;
             Engine.Activate(clone);
-            if (original is Component oc) return clone.GetComponent(oc.GetType());
             return clone;
         }
 
         public static void Destroy(Object obj, float t = 0f)
         {
             if (obj is null) return;
-            Engine.ScheduleDestroy(obj is Component c && !(obj is Behaviour) ? c.gameObject : obj, t);
+            Engine.ScheduleDestroy(obj, t);
         }
 
         public static void DestroyImmediate(Object obj) { Engine.Kill(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target is Component c ? c.gameObject : target as GameObject;
-            if (go != null) go.transform.root.gameObject.keep = true;
+            ((GameObject)target).transform.root.gameObject.keep = true;
         }
     }
 
@@ -76,7 +74,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -100,8 +97,6 @@ namespace UnityEngine
             if (value) Engine.Activate(this);
             else Engine.Deactivate(this);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -143,16 +138,11 @@ namespace UnityEngine
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         internal Component ShallowCopy() { return (Component)MemberwiseClone(); }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
+    public class Behaviour : Component { }
 
     /// <summary>Copies a hierarchy as Instantiate does: engine parts whole, scripts by their
     /// serialized (public or [SerializeField]) fields; references into the copied hierarchy point

@@ -14,7 +14,7 @@ namespace UnityEngine
         public static float time;
     }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -53,7 +53,7 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -152,7 +152,7 @@ namespace UnityEngine
     {
         static IEnumerable<Collider2D> Colliders()
         {
-            return Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled);
+            return Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>());
         }
 
         /// <summary>The collider under a point; of several, the one created last (drawn on top).</summary>

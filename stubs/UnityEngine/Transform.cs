@@ -12,7 +12,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
 
-        public Transform parent { get { return parentValue; } set { SetParent(value); } }
+        public Transform parent { get { return parentValue; } }
         public Transform root { get { return parentValue == null ? this : parentValue.root; } }
         public Transform GetChild(int index) { return children[index]; }
 
