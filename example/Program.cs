@@ -86,7 +86,7 @@ public class Player
             output.WriteLine(e.Message);
             return;
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is InvalidCastException)
         {
             output.WriteLine("bad input: " + line.Trim() + " (" + e.Message + ")");
             return;
@@ -168,11 +168,14 @@ public class Player
         foreach (GameObject g in Engine.SceneObjects.Where(g => g.activeInHierarchy && g.GetComponent<Collider2D>() != null))
         {
             Vector3 p = g.transform.position;
-            output.WriteLine(g.name + " " + g.tag + " at " + p.x.ToString("0.00", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.00", CultureInfo.InvariantCulture));
+            // Draw order: the sprite renderer on the object or, for a dove, on its children.
+            SpriteRenderer sprite = g.GetComponentInChildren<SpriteRenderer>();
+            output.WriteLine(g.name + " " + g.tag + " at " + p.x.ToString("0.00", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.00", CultureInfo.InvariantCulture) +
+                (sprite != null ? " order " + sprite.sortingOrder : ""));
         }
     }
 
-    /// <summary>What the screen shows: texts, objects shown, buttons enabled. Clones' own texts
+    /// <summary>What the screen shows: texts, gauge fills, objects shown, buttons enabled. Clones' own texts
     /// (the feather popups over every dove) are left out.</summary>
     static Dictionary<string, string> Screen()
     {
@@ -185,6 +188,8 @@ public class Player
             screen[key + " shown"] = g.activeInHierarchy.ToString();
             Text text = g.GetComponent<Text>();
             if (text != null) screen[key + " text"] = text.text.Replace("\n", " / ");
+            Image image = g.GetComponent<Image>();
+            if (image != null) screen[key + " fill"] = image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
             Button button = g.GetComponent<Button>();
             if (button != null) screen[key + " button"] = button.interactable ? "enabled" : "disabled";
         }
@@ -214,6 +219,7 @@ public class Player
                 string name = kv.Key.Substring(0, kv.Key.LastIndexOf(' '));
                 if (kv.Key.EndsWith(" text")) { if (before != null || (kv.Value != "" && !name.Contains("["))) output.WriteLine("text " + name + ": " + kv.Value); }
                 else if (kv.Key.EndsWith(" button")) { if (before != null) output.WriteLine("button " + name + " " + kv.Value); }
+                else if (kv.Key.EndsWith(" fill")) { if (before != null) output.WriteLine("fill " + name + ": " + kv.Value); }
                 else if (before != null) output.WriteLine((kv.Value == "True" ? "shown " : "hidden ") + name);
                 else if (kv.Value == "True" && name.Contains("(Clone)")) output.WriteLine("appeared " + name);
             }

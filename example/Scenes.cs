@@ -22,6 +22,7 @@ public static class Scenes
         { "BackGround.bgSpArr_0", 5 }, { "BackGround.bgSpArr_1", 5 }, { "BackGround.backImage", 2 },
         { "Paradise.resultSp", 10 }, { "Paradise.dia", 5 }, { "Paradise.readyText", 2 }, { "Paradise.bar", 2 },
         { "Paradise.barText", 2 }, { "Paradise.diaStartPos", 1 }, { "Tutorial.fingerPos", 6 },
+        { "UnityAdsHelper.BtnArr", 2 }, { "UnityAdsHelper.BtnArr2", 2 }, { "UnityAdsHelper.BtnText", 2 }, { "UnityAdsHelper.freeText", 2 },
     };
     const int DefaultLength = 60;
     const int Doves = 60;
@@ -180,6 +181,8 @@ public static class Scenes
         // The sold-out covers of the no-ads and mutant-dove buttons, and Review's flying diamond, show only when used.
         Purchaser shop = Find<Purchaser>();
         foreach (GameObject g in new[] { shop.noAdsBtnFalse, shop.mutantdoveBtnFalse, Find<Review>().dia }) g.SetActive(false);
+        // The ad buttons' lock covers show only while a cooldown runs; a track's select button only once it is owned.
+        foreach (GameObject g in Find<UnityAdsHelper>().BtnArr2.Concat(Find<BGMItem>().selectBtn)) g.SetActive(false);
         // The item shop's helpers and the effects they play show only once bought or played.
         GageBar gage = Find<GageBar>();
         foreach (GameObject g in new[] { item.rabbit, item.rabbitAttack, item.hamsterIdle, item.hamsterJump, item.beaverActive,
