@@ -37,10 +37,12 @@ public class AdMob : MonoBehaviour
     {
         //광고를 닫으면 다시 광고 데이터를 요청합니다.
         AdRequest.Builder builder = new AdRequest.Builder();
-        // The interstitial can only be shown once per load, so a new one is requested as soon as
-        // it closes.
+        // An interstitial object shows only once, so a new one is made and loaded as soon as it
+        // closes.
         AdRequest request = builder.AddTestDevice(AdRequest.TestDeviceSimulator).AddTestDevice("TEST_DEVICE_ID_1")
             .AddTestDevice("TEST_DEVICE_ID_2").AddTestDevice("TEST_DEVICE_ID_3").Build();
+        interstitial = new InterstitialAd("ca-app-pub-XXXXXXXXXXXXXXXX/INTERSTITIAL_AD_UNIT_ID");
+        interstitial.AdClosed += EventADclose;
         interstitial.LoadAd(request);
     }
 

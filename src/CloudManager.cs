@@ -4,6 +4,7 @@ using GooglePlayGames;
 using System;
 using GooglePlayGames.BasicApi;
 using System.Text;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
@@ -103,8 +104,9 @@ public class CloudManager : MonoBehaviour
             }
             gData.data = chunks[1];
             // A negative stored time is clamped to zero. The session clock restarts at parse time,
-            // so the time between saving and loading is not counted.
-            double millis = double.Parse(chunks[2]);
+            // so the time between saving and loading is not counted. A saving device may write a
+            // decimal comma, so it is read as a point whatever this device's culture.
+            double millis = double.Parse(chunks[2].Replace(',', '.'), CultureInfo.InvariantCulture);
             gData.playingTime = TimeSpan.FromMilliseconds((millis > 0 ? millis : 0));
             gData.loadedTime = DateTime.Now;
             gData.state = "Loaded successfully";
@@ -424,7 +426,7 @@ public class CloudManager : MonoBehaviour
                     ObscuredPrefs.SetInt(unit[1], int.Parse(unit[2]));
                     break;
                 case "FLOAT":
-                    ObscuredPrefs.SetFloat(unit[1], float.Parse(unit[2]));
+                    ObscuredPrefs.SetFloat(unit[1], float.Parse(unit[2].Replace(',', '.'), CultureInfo.InvariantCulture));
                     break;
                 case "BOOL":
                     ObscuredPrefs.SetBool(unit[1], bool.Parse(unit[2]));

@@ -138,8 +138,8 @@ public class DoveBuy : MonoBehaviour
                     DoveBuyText(dove - 1);
                     // Random.Range with ints excludes the top, giving 0..100, so the chance is
                     // doveBuyUpPercent out of 101. The upgraded dove costs the same and is counted
-                    // under its own number.
-                    if (Random.Range(0, 101) < PF.doveBuyUpPercent) //추가 둘기 생성
+                    // under its own number; the last tier has none above it.
+                    if (Random.Range(0, 101) < PF.doveBuyUpPercent && dove < PF.dovePrefab.Length) //추가 둘기 생성
                     {
                         dove++;
                     }
@@ -192,7 +192,7 @@ public class DoveBuy : MonoBehaviour
                     ObscuredPrefs.SetInt("DOVEDIABUYCOUNT" + dove, doveBuyCount);
                     ObscuredPrefs.Save();
                     DoveBuyText(dove - 1);
-                    if (Random.Range(0, 101) < PF.doveBuyUpPercent)
+                    if (Random.Range(0, 101) < PF.doveBuyUpPercent && dove < PF.dovePrefab.Length)
                     {
                         dove++;
                     }
@@ -225,7 +225,7 @@ public class DoveBuy : MonoBehaviour
     private void DiaReturn()
     {
         int diaResult = 0;
-        for (int i = 1; i < PF.doveBuyPrice.Length; i++)
+        for (int i = 1; i <= PF.doveBuyPrice.Length; i++)
         {
             ObscuredInt doveBuyDiaCount = ObscuredPrefs.GetInt("DOVEDIABUYCOUNT" + i, 0);
             diaResult += doveBuyDiaCount * diaPriceBefore[i - 1];

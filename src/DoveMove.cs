@@ -69,6 +69,10 @@ public class DoveMove : MonoBehaviour
             {
                 bMouseButtonDown = false;
                 PF.DovePosSave();
+                if (touchUp != null)
+                {
+                    touchUp.GetComponent<DoveEat>().isTouch = false;
+                }
 
                 // Merging needs a grabbed bird that is not a cupid and PF.isPlusOnOff turned on;
                 // otherwise releasing only saves positions.
@@ -77,8 +81,6 @@ public class DoveMove : MonoBehaviour
                     // Kill any running tween first so it cannot move the bird after the merge
                     // check or fight the drop position.
                     touchUp.transform.DOKill();
-
-                    touchUp.GetComponent<DoveEat>().isTouch = false;
 
                     // Every collider within 0.4 world units of the dropped bird is a merge
                     // candidate, including the dropped bird itself, which the self check below

@@ -126,7 +126,7 @@ public class Egg : MonoBehaviour {
             case 3: //다이아 보너스
                 diaNum = 1;
                 if(true==PF.isAbility[12] || true==PF.isAbility[39]){
-                    if(Random.Range(1,101) < PF.eggDiaPercent){
+                    if(Random.Range(1,101) <= PF.eggDiaPercent){
                         diaNum = 2;
                     }
                 }

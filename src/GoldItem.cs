@@ -106,6 +106,7 @@ public class GoldItem : UnityEngine.MonoBehaviour {
         // 최종둘기 0보다 작으면 실패 표시
         if (lastDoveCount <= 0) {
             StartCoroutine(LastDoveFail());
+            return;
         }
 
         // 확률

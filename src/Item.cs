@@ -281,8 +281,12 @@ public class Item : MonoBehaviour
     private void EatSpeedText()
     {
         // This also loads the stored speed into PF.eatSpeed, so the game uses the saved value from
-        // the start. The default of 3 matches arrEatSpeed[0].
-        PF.eatSpeed = ObscuredPrefs.GetFloat("EATSPEED", 3);
+        // the start; during beaver time the boosted speed stays until the event ends. The default
+        // of 3 matches arrEatSpeed[0].
+        if (!PF.beaverHamster)
+        {
+            PF.eatSpeed = ObscuredPrefs.GetFloat("EATSPEED", 3);
+        }
         ObscuredInt price = ObscuredPrefs.GetInt(ItemName.eatSpeed + "PRICE", 0);
         if(price >= priceEatSpeed.Length)
         {

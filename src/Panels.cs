@@ -121,6 +121,8 @@ public class Panels : MonoBehaviour
         diaMarketPanel.SetActive(false);
         minigamePanel.SetActive(false);
         factoryPanel.SetActive(false);
+        abilityPanel.SetActive(false);
+        firstFreeDIA.SetActive(false);
         // Fades every menu button back to the colour captured in Start; openers then grey their
         // own button, which must come after this call.
         BtnColor();

@@ -24,6 +24,11 @@ public class TitleScene : MonoBehaviour
     }
     void OnGUI()
     {
+        // OnGUI runs for several events a frame; time and fade advance on the repaint alone.
+        if (Event.current.type != EventType.Repaint)
+        {
+            return;
+        }
 
         time += Time.deltaTime;
             // At 0.5 per second a full fade takes about 2 seconds; Clamp01 keeps alpha exactly 0

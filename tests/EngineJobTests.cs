@@ -107,6 +107,7 @@ public class EngineJobTests
             game.Run("drag -1 -3 1 -3");       // the top tier never merges
             game.Run("Prefs.PlusOnOff");
             game.Run("drag -1 2 0.5 -1");      // merging switched off
+            Assert.All(Tier(game, 1), d => Assert.False(d.GetComponent<DoveEat>().isTouch));
             Assert.Equal(2, Tier(game, 1).Length);
             Assert.Single(Tier(game, 2));
             Assert.Equal(2, Tier(game, 60).Length);

@@ -90,6 +90,22 @@ public class FoodAndBuyTests
     }
 
     [Fact]
+    public void TheLastDoveBoughtWithASureUpgradeStaysTheLastDove()
+    {
+        using Game game = new Game(seed: () =>
+        {
+            ObscuredPrefs.SetBool("BOOLDOVE60", true);
+            ObscuredPrefs.SetLong("COIN", long.MaxValue / 2);
+            ObscuredPrefs.SetInt("DIA", 99999);
+        });
+        game.Get<Prefs>().doveBuyUpPercent = 101;
+        game.Run("DoveBuy.DoveCreate 60");
+        game.Run("DoveBuy.DoveCreateDia 60");
+        Assert.Equal(2, ObscuredPrefs.GetInt("DOVE60"));
+        Assert.Equal("2 / 5", game.Get<Prefs>().doveCountTxt.text);
+    }
+
+    [Fact]
     public void DoveShopRefusesLockedDovesShortFundsAndAFullVillage()
     {
         using Game game = new Game(seed: () =>

@@ -10,7 +10,10 @@ public class PanelTests
     {
         using Game game = new Game();
         Panels panels = game.Get<Panels>();
-        game.Run("Prefs.FirstFreeDIA");
+        // Back closes the first-run diamond popup and the ability panel too.
+        Assert.Contains("hidden Panels.firstFreeDIA", game.Run("key Escape"));
+        game.Run("MutantDove.AbilityPanel");
+        Assert.Contains("hidden Panels.abilityPanel", game.Run("key Escape"));
         Assert.Contains("shown Panels.itemPanel", game.Run("Panels.ItemActivePanel"));
         Assert.Contains("hidden Panels.itemPanel", game.Run("key Escape"));
         Assert.Contains("shown Panels.exitPanel", game.Run("key Escape"));

@@ -113,6 +113,7 @@ public class ServiceTests
         Assert.Contains("log: OnPurchaseFailed: FAIL. Product: 'com.eldalin.dovegame.noads', PurchaseFailureReason: PaymentDeclined", refused);
         Assert.Equal(100, ObscuredPrefs.GetInt("DIA"));
         Assert.Contains(Interstitial, OpenItemShopTenTimes(game));
+        Assert.Contains(Interstitial, OpenItemShopTenTimes(game));
 
         UnityPurchasing.ApproveForTests = true;
         try

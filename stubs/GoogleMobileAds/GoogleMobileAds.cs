@@ -84,7 +84,7 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         private readonly string adUnitId;
-        private bool loaded;
+        private bool loaded, shown;
 
         public event EventHandler<EventArgs> AdClosed;
 
@@ -93,13 +93,13 @@ namespace GoogleMobileAds.Api
             this.adUnitId = adUnitId;
         }
 
+        // An interstitial is used once: after it has been shown it loads no more.
         public void LoadAd(AdRequest request)
         {
-            loaded = true;
+            loaded = !shown;
         }
 
-        // Shows the loaded ad and closes it at once. Without a load nothing happens, as one
-        // interstitial shows once per load.
+        // Shows the loaded ad and closes it at once. Without a load nothing happens.
         public void Show()
         {
             if (!loaded)
@@ -107,6 +107,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             loaded = false;
+            shown = true;
             UnityEngine.Debug.Log("AdMob: interstitial shown and closed (" + adUnitId + ")");
             EventHandler<EventArgs> closed = AdClosed;
             if (closed != null)

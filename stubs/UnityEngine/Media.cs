@@ -55,4 +55,14 @@ namespace UnityEngine
         public static int depth;
         public static void DrawTexture(Rect position, Texture image) { }
     }
+
+    public enum EventType { Layout, Repaint }
+
+    /// <summary>The GUI event that OnGUI is handling: the player loop sends a layout and a repaint
+    /// event each frame.</summary>
+    public class Event
+    {
+        public static Event current;
+        public EventType type;
+    }
 }
